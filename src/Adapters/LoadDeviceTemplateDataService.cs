@@ -4,7 +4,6 @@ using MasterModbus.Domain;
 using Jalmenex.DeviceTemplates.InfrastructureLayer.Adapters;
 using Jalmenex.DeviceTemplates.InfrastructureLayer.Adapters.Serialization;
 using Jalmenex.DeviceTemplates.InfrastructureLayer.Adapters.StoreModels;
-using ProgramRelayFbd.Messages;
 using System.Net;
 
 namespace MasterModbus.Presentation.Adapters

@@ -422,7 +422,7 @@ namespace MasterModbus.Presentation.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Device.
+        ///   Looks up a localized string similar to {0} ({1}, address {2}).
         /// </summary>
         public static string TreeNodeDeviceName {
             get {

@@ -1,0 +1,9 @@
+using MasterModbus.Application.BoundaryDataObjects;
+
+namespace MasterModbus.Application
+{
+    public interface ISaveDeviceTemplateService
+    {
+        Task SaveToFile(DeviceTemplateData deviceData, string fileName);
+    }
+}

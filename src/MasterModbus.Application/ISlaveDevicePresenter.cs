@@ -1,0 +1,7 @@
+namespace MasterModbus.Application
+{
+    public interface ISlaveDevicePresenter
+    {
+        void ResetDeviceViewModel();
+    }
+}
