@@ -1,14 +1,12 @@
-using DomainTemplates;
 using MasterModbus.Application.Variables;
 using MasterModbus.Domain;
-using MasterModbus.Domain.Events;
 
 namespace MasterModbus.Application
 {
     /// <summary>
-    /// Stores what the logic context changed and raises the domain events that keep the table
-    /// rows current; nothing is sent back. A type change updates only the model. A variable the
-    /// plug-in does not hold is left alone.
+    /// Stores what the logic context changed; nothing is sent back. Only the model changes: the
+    /// event handler refreshes the selected variable's panel itself. A variable the plug-in does
+    /// not hold is left alone.
     /// </summary>
     public sealed class UpdateVariableByRemoteService : IUpdateVariableByRemoteService
     {
@@ -24,29 +22,16 @@ namespace MasterModbus.Application
             {
                 variable.Register = register;
                 variable.RegisterCount = registerCount;
-                DomainEvents.Raise(new RegisterChangedEvent(variable.UniqueId, variable.Register, variable.Bit, variable.Type));
             });
 
         public void UpdateVariableBit(uint bit, Guid variableUniqueId, Guid deviceUniqueId) =>
-            Update(variableUniqueId, variable =>
-            {
-                variable.Bit = bit;
-                DomainEvents.Raise(new RegisterChangedEvent(variable.UniqueId, variable.Register, variable.Bit, variable.Type));
-            });
+            Update(variableUniqueId, variable => variable.Bit = bit);
 
         public void UpdateVariableFunction(ModbusFunction function, Guid variableUniqueId, Guid deviceUniqueId) =>
-            Update(variableUniqueId, variable =>
-            {
-                variable.Function = function;
-                DomainEvents.Raise(new ModbusFunctionChangedEvent(variable.UniqueId, function));
-            });
+            Update(variableUniqueId, variable => variable.Function = function);
 
         public void UpdateVariableName(string name, Guid variableUniqueId, Guid deviceUniqueId) =>
-            Update(variableUniqueId, variable =>
-            {
-                variable.Name = name;
-                DomainEvents.Raise(new VariableNameChangedEvent(variable.UniqueId, name));
-            });
+            Update(variableUniqueId, variable => variable.Name = name);
 
         public void UpdateVariableType(VariableType type, Guid variableUniqueId, Guid deviceUniqueId) =>
             Update(variableUniqueId, variable => variable.Type = type);

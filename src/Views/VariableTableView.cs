@@ -113,6 +113,11 @@ namespace MasterModbus.Presentation.Views
         };
          nTextBox5.DataBindings.Add(binding);
          nTextBox5.DataBindings.Add("Visible", _variableDetailsSource, "BitTextBoxVisible", false, DataSourceUpdateMode.OnPropertyChanged);
+         // The register count choices are fixed, so they are filled once here rather than on each
+         // variable change, and before the binding below
+         // (Mono pushes a bound value at once, and an index into an empty list throws).
+         nComboBox1.Items.AddRange(SlaveDevicePresenter.CreateRegisterCountValues());
+
          binding = new Binding("SelectedIndex", _variableDetailsSource, "RegisterCountSelectedIndex", false, DataSourceUpdateMode.OnPropertyChanged);
          // Unlike the other Parse handlers, the presenter result is not assigned to args.Value, so
          // the selected index is written back unchanged.
@@ -144,10 +149,6 @@ namespace MasterModbus.Presentation.Views
          };
          nCheckBox2.DataBindings.Add(binding);
          nCheckBox2.DataBindings.Add("Visible", _variableDetailsSource, "ByChangingVisible", false, DataSourceUpdateMode.OnPropertyChanged);
-
-         // The register count choices are fixed, so they are filled once here rather than on each
-         // variable change.
-         nComboBox1.Items.AddRange(SlaveDevicePresenter.CreateRegisterCountValues());
 
          panelCommands2.Toolbar = new Nevron.UI.WinForm.Controls.NToolbar
          {
