@@ -22,12 +22,11 @@ namespace LogicContext
         private readonly List<IEventHandler> _handlers = new();
 
         /// <summary>
-        /// Without a path the device description is DeviceDescription.json beside this assembly.
+        /// Without a path the device description is DeviceDescription.json in the program's folder.
         /// </summary>
         public LogicContextStandIn(string? deviceDescriptionPath = null)
         {
-            _deviceDescriptionPath = deviceDescriptionPath ?? Path.Combine(
-                Path.GetDirectoryName(typeof(LogicContextStandIn).Assembly.Location)!, "DeviceDescription.json");
+            _deviceDescriptionPath = deviceDescriptionPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceDescription.json");
         }
 
         /// <summary>
