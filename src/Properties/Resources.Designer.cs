@@ -440,7 +440,7 @@ namespace MasterModbus.Presentation.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cannot save configuration, one or more variables has invalid parameters..
+        ///   Looks up a localized string similar to Cannot save configuration, variable {0} has invalid parameters..
         /// </summary>
         public static string VariableHasInvalidParameters {
             get {
