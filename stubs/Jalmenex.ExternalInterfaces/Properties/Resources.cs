@@ -1,4 +1,4 @@
-// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank but the warning icon.
+// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank.
 using System.Drawing;
 
 namespace Jalmenex.ExternalInterfaces.Properties
@@ -15,10 +15,7 @@ namespace Jalmenex.ExternalInterfaces.Properties
         /// </summary>
         public static string EmptyVariable => "(empty)";
 
-        /// <summary>
-        /// The system's warning icon, so that the errors shown beside fields can be seen.
-        /// </summary>
-        public static Icon warning_2099 => SystemIcons.Warning;
+        public static Icon warning_2099 => Icon.FromHandle(Blank().GetHicon());
 
         public static Bitmap AddVar_16 => Blank();
 
