@@ -66,10 +66,12 @@ namespace MasterModbus.Presentation.Adapters
 		internal void SortTreeNodesByDefault()
 		{
 			var treeNodeCollection = GetTreeNode().Nodes;
-			_defaultTreeNodesState = treeNodeCollection.Cast<NTreeNode>().ToList();
+			// The saved order without the nodes removed since, then the nodes added since; with no
+			// saved order, the current one.
+			var currentTreeNodes = treeNodeCollection.Cast<NTreeNode>().ToList();
 			treeNodeCollection.Suspend();
 			treeNodeCollection.Clear();
-			treeNodeCollection.AddRange(_defaultTreeNodesState.ToArray());
+			treeNodeCollection.AddRange((_defaultTreeNodesState ?? currentTreeNodes).Intersect(currentTreeNodes).Union(currentTreeNodes).ToArray());
 			_defaultTreeNodesState = null;
 			treeNodeCollection.Resume(true);
 		}
