@@ -147,17 +147,19 @@ namespace MasterModbus.Application
         }
 
         /// <summary>
-        /// The logic context is asked first, so a refused removal changes nothing.
+        /// The logic context is asked first, so a refused removal changes nothing. The event comes
+        /// before the repositories let the device go: removing its node changes the selection,
+        /// and leaving its panel reads the device once more.
         /// </summary>
         public void RemoveDeviceByUniqueId(Guid deviceUniqueId)
         {
             _outputAdapter.RemoveSlaveDeviceByUniqueId(deviceUniqueId);
+            DomainEvents.Raise(new SlaveDeviceRemovedEvent(deviceUniqueId));
 
             foreach (var variable in _variableModelRepository.GetByDeviceUniqueId(deviceUniqueId))
                 _variableModelRepository.Remove(variable.UniqueId);
 
             _slaveDeviceRepository.Remove(deviceUniqueId);
-            DomainEvents.Raise(new SlaveDeviceRemovedEvent(deviceUniqueId));
         }
 
         /// <summary>

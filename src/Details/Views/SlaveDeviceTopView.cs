@@ -91,8 +91,14 @@ namespace MasterModbus.Presentation.Details.Views
             _toolBar.Commands.Clear();
             _toolBar.Commands.AddRange(value.Commands.ToArray());
 
+            // Mono: a value pushed into a control goes straight back into the model, and so to
+            // the device; .NET does not write back while it pushes, so neither does this.
+            var modes = _bindingSource.CurrencyManager.Bindings.Cast<Binding>()
+                .ToDictionary(binding => binding, binding => binding.DataSourceUpdateMode);
+            modes.Keys.ToList().ForEach(binding => binding.DataSourceUpdateMode = DataSourceUpdateMode.Never);
             _bindingSource.DataSource = value;
             _bindingSource.ResetBindings(false);
+            modes.ToList().ForEach(mode => mode.Key.DataSourceUpdateMode = mode.Value);
         }
 
         [Bindable(true, BindingDirection.OneWay)]
