@@ -27,6 +27,7 @@ namespace MasterModbus.Presentation.Details.Views
         private readonly SlaveDevicePresenter _presenter;
         private readonly NToolbar _toolBar;
         private bool _areEthernetItemsVisible;
+        private bool _resettingBindings;
 
         private IContainer components;
         private ErrorProvider errorProvider1;
@@ -202,6 +203,11 @@ namespace MasterModbus.Presentation.Details.Views
             // The error provider reads errors from the same source, so validation errors on the
             // model show beside the bound controls.
             errorProvider1.DataSource = _bindingSource;
+            // Mono: its CurrencyManager does not push the bindings again when the model changes,
+            // and its ErrorProvider never reads the model's errors; .NET does both. Its ErrorProvider
+            // also starts the blink timer on each new error even with NeverBlink, and a rate of 0 throws.
+            _bindingSource.ListChanged += OnModelChanged;
+            errorProvider1.BlinkRate = 250;
 
             // The designer layout includes the network rows, but _areEthernetItemsVisible starts
             // false, so the height is cut once here to match; AreEthernetItemsVisible adds or
@@ -217,6 +223,41 @@ namespace MasterModbus.Presentation.Details.Views
             // commands are filled later in SetDeviceViewModel.
             commandsPanel.Controls.Add(_toolBar);
             commandsPanel.SetDoubleBuffered(true);
+        }
+
+        private void OnModelChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.ItemChanged)
+            {
+                // Once: pushing the values back raises further changes. A notice in the middle of an
+                // interface switch meets the new protocol list with the old index; the switch's
+                // later notices push again.
+                if (!_resettingBindings)
+                {
+                    _resettingBindings = true;
+                    try
+                    {
+                        _bindingSource.ResetBindings(false);
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                    }
+                    finally
+                    {
+                        _resettingBindings = false;
+                    }
+                }
+
+                return;
+            }
+
+            // A snapshot: Mono's ErrorProvider adds its icon windows to the panel.
+            foreach (var control in panel1.Controls.Cast<Control>().Where(control => control.DataBindings.Count > 0).ToList())
+            {
+                errorProvider1.SetError(control, string.Join(Environment.NewLine, control.DataBindings.Cast<Binding>()
+                    .Select(binding => DeviceViewModel?[binding.BindingMemberInfo.BindingField])
+                    .Where(error => !string.IsNullOrEmpty(error))));
+            }
         }
 
         private void OnStatusVariableClick(object sender, EventArgs e)
@@ -250,6 +291,13 @@ namespace MasterModbus.Presentation.Details.Views
                 return base.ProcessCmdKey(ref msg, keyData);
 
             Validate(true);
+
+            // Mono: its ContainerControl.Validate does nothing, so the box's value is written here.
+            if (ActiveControl != null)
+            {
+                foreach (Binding binding in ActiveControl.DataBindings)
+                    binding.WriteValue();
+            }
 
             // Returning true marks the key as handled, so Enter goes no further up the form.
             return true;
