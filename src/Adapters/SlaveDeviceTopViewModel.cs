@@ -752,6 +752,7 @@ namespace MasterModbus.Presentation.Adapters
                     .HandleException<DevicePortException>(nameof(Port), 
                         MasterModbus.Properties.Resources.PortRange)
                     .HandleException<DeviceWithThisAddressExistAlreadyException>()
+                    .HandleException<InterfaceBusyException>(nameof(InterfacesSelectedIndex), Properties.Resources.InterfaceBusy)
                     .HandleException<Exception>(message: MasterModbus.Properties.Resources.DeviceAddressRange);
 
                 // The text is stored even when SetAddress failed, so the field keeps what the user

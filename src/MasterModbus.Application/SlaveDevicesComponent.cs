@@ -67,8 +67,13 @@ namespace MasterModbus.Application
         public void SetDeviceName(string name, Guid deviceUniqueId) =>
             Change(deviceUniqueId, device => device.Name = name);
 
+        /// <summary>
+        /// A protocol the device's interface does not offer is not stored: the panel sends the first
+        /// protocol of a new interface before the interface, which may still be refused.
+        /// </summary>
         public void SetProtocol(ModbusProtocol protocol, Guid deviceUniqueId) =>
-            Change(deviceUniqueId, device => device.Protocol = protocol);
+            Change(deviceUniqueId, device => device.Protocol =
+                FitProtocol(device.InterfaceType, protocol) == protocol ? protocol : device.Protocol);
 
         public void SetIpAddress(string ipAddress, string interfaceName, InterfaceType interfaceType, string address,
             string port, Guid deviceUniqueId) =>

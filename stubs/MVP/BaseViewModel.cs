@@ -89,9 +89,9 @@ namespace MVP
         }
 
         /// <summary>
-        /// Clears the property's error and runs the action at once. A thrown exception is kept for
-        /// the HandleException calls chained on the result: the first whose type matches sets the
-        /// error.
+        /// Clears the property's error and runs the action at once. A thrown exception sets the
+        /// property's error to its message; the first HandleException chained on the result whose
+        /// type matches routes it elsewhere or words it otherwise.
         /// </summary>
         protected CaughtException CatchExceptions(Action action, string propertyName)
         {
@@ -103,6 +103,7 @@ namespace MVP
             }
             catch (Exception exception)
             {
+                SetError(propertyName, exception.Message);
                 return new CaughtException(this, propertyName, exception);
             }
         }
@@ -132,6 +133,7 @@ namespace MVP
             {
                 if (_exception is TEx exception)
                 {
+                    _owner.RemoveError(_propertyName);
                     _owner.SetError(propertyName ?? _propertyName, message ?? exception.Message);
                     _exception = null;
                 }
