@@ -18,6 +18,7 @@ namespace MasterModbus.Tests
     /// </summary>
     internal sealed class PluginHost : IShowOpenFileDialog, IShowSaveFileDialog, IDisposable
     {
+        private readonly HashSet<IDisposable> _views = new();
         private INodeContainer? _shown;
 
         public PluginHost(bool sampleDevices = true, string? deviceDescriptionPath = null)
@@ -33,6 +34,7 @@ namespace MasterModbus.Tests
             Tree.Nodes.Add(Root.GetTreeNode());
             Form.Controls.Add(Tree);
             Form.Show();
+            RememberViews();
         }
 
         public LogicContextStandIn Logic { get; }
@@ -68,6 +70,7 @@ namespace MasterModbus.Tests
             }
 
             command.PerformClick();
+            RememberViews();
         }
 
         /// <summary>
@@ -81,6 +84,7 @@ namespace MasterModbus.Tests
             _shown = node.Container;
             Form.Controls.AddRange(new[] { _shown.Content, _shown.TopControl }.Where(control => control != null).ToArray());
             (_shown as IActivatedView)?.OnActivatedView();
+            RememberViews();
         }
 
         public static IEnumerable<T> Find<T>(Control control) where T : Control =>
@@ -91,15 +95,28 @@ namespace MasterModbus.Tests
             Find<DataGridView>(node.Container.Content).Single().Rows.Cast<DataGridViewRow>()
                 .Select(row => ((MasterModbus.Presentation.Adapters.VariableViewModelOfTable)row.DataBoundItem).Name).ToArray();
 
+        /// <summary>
+        /// Disposes the device views, shared by every device node, even when no device is left: a
+        /// view left alive keeps its domain-event handlers and would answer the next test's events.
+        /// </summary>
         public void Dispose()
         {
-            foreach (var node in DeviceNodes.Take(1))
+            RememberViews();
+            foreach (var view in _views)
             {
-                node.Container.Dispose();
+                view.Dispose();
             }
 
             Root.Dispose();
             Form.Dispose();
+        }
+
+        private void RememberViews()
+        {
+            foreach (var node in DeviceNodes.Take(1))
+            {
+                _views.UnionWith(new IDisposable[] { node.Container.Content, node.Container.TopControl });
+            }
         }
 
         IReadOnlyCollection<string> IShowOpenFileDialog.Show(string initialDirectoryPath, string filter, string dialogBoxTitle) => OpenAnswer;

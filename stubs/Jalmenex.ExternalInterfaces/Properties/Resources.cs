@@ -1,4 +1,4 @@
-// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank but the warning icon (the system's own, so errors show).
+// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank.
 using System.Drawing;
 
 namespace Jalmenex.ExternalInterfaces.Properties
@@ -15,7 +15,7 @@ namespace Jalmenex.ExternalInterfaces.Properties
         /// </summary>
         public static string EmptyVariable => "(empty)";
 
-        public static Icon warning_2099 => Icon.FromHandle(new Bitmap(SystemIcons.Warning.ToBitmap(), 16, 16).GetHicon());
+        public static Icon warning_2099 => Icon.FromHandle(Blank().GetHicon());
 
         public static Bitmap AddVar_16 => Blank();
 
