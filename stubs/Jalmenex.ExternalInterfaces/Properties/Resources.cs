@@ -1,4 +1,4 @@
-// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank.
+// Stand-in for the configurator's plug-in interfaces (Jalmenex.ExternalInterfaces): its shared texts and images, the images blank placeholders.
 using System.Drawing;
 
 namespace Jalmenex.ExternalInterfaces.Properties
@@ -15,7 +15,23 @@ namespace Jalmenex.ExternalInterfaces.Properties
         /// </summary>
         public static string EmptyVariable => "(empty)";
 
-        public static Icon warning_2099 => Icon.FromHandle(Blank().GetHicon());
+        /// <summary>
+        /// Blank as well, but filled with one plain colour, so that an error's place beside a field can
+        /// be seen.
+        /// </summary>
+        public static Icon warning_2099
+        {
+            get
+            {
+                var bitmap = Blank();
+                using (var graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.Orange);
+                }
+
+                return Icon.FromHandle(bitmap.GetHicon());
+            }
+        }
 
         public static Bitmap AddVar_16 => Blank();
 
