@@ -52,7 +52,7 @@ namespace MasterModbus.Presentation.Views
          nDataGridView1.Columns.AddRange(presenter.CreateDataGridColumns().ToArray());
 
          _bindingSource = new BindingSource(components);
-         FollowPropertyChanges(_bindingSource);
+         MonoBindings.Follow(this, errorProvider1, _bindingSource, () => _bindingSource.ResetBindings(false));
 
          DataBindings.Add("SelectedVariableViewModel", _bindingSource, "SelectedVariable", true, DataSourceUpdateMode.OnPropertyChanged);
          // The device exposes view models while the view shows grid rows. Format maps view models
@@ -73,7 +73,7 @@ namespace MasterModbus.Presentation.Views
          {
             DataSource = VariableViewModel.AsEmpty(),
          };
-         FollowPropertyChanges(_variableDetailsSource);
+         MonoBindings.Follow(this, errorProvider1, _variableDetailsSource, () => _variableDetailsSource.ResetBindings(false));
          DataBindings.Add("ModbusFunctions", _variableDetailsSource, "FunctionValues", false, DataSourceUpdateMode.OnPropertyChanged);
          // Never: the period list only flows into the view and the setter is never pushed back.
          DataBindings.Add("PeriodValues", _variableDetailsSource, "PeriodValues", false, DataSourceUpdateMode.Never);
@@ -293,7 +293,7 @@ namespace MasterModbus.Presentation.Views
             // The data source is set before the error provider is pointed at it and before
             // ResetBindings, so the error icons and every control refresh against the new
             // variable.
-            PushBindings(() =>
+            MonoBindings.Push(this, errorProvider1, () =>
             {
                _variableDetailsSource.DataSource = value;
 
@@ -391,84 +391,18 @@ namespace MasterModbus.Presentation.Views
 
       private List<DataGridViewRow> _intersectedVariableRows = new List<DataGridViewRow>();
 
-      private bool _pushing;
-
       public void SetDeviceViewModel(SlaveDeviceViewModel value)
       {
          // The presenter gets the device before the binding source does, because bindings fired by
          // ResetBindings read the device through the presenter.
          _presenter.SelectedDeviceViewModel = value ?? throw new ArgumentNullException(nameof(value));
-         PushBindings(() =>
+         MonoBindings.Push(this, errorProvider1, () =>
          {
             _bindingSource.DataSource = value;
 
             _bindingSource.ResetBindings(false);
          });
       }
-
-      /// <summary>
-      /// Mono's BindingSource does not follow the PropertyChanged of the one object it holds, Mono's
-      /// Binding takes a value it pushes into a control back as an edit, and Mono's ErrorProvider
-      /// does not read the errors of its data source; .NET does all three as expected. So here a
-      /// change of the object pushes every binding of the source again, no binding takes a value
-      /// back while the view pushes, and the variable's errors are then set beside its controls.
-      /// </summary>
-      private void FollowPropertyChanges(BindingSource source)
-      {
-         INotifyPropertyChanged? followed = null;
-         PropertyChangedEventHandler onChanged = (_, __) => PushBindings(() => source.ResetBindings(false));
-         EventHandler follow = (_, __) =>
-         {
-            if (followed != null)
-            {
-               followed.PropertyChanged -= onChanged;
-            }
-
-            followed = source.DataSource as INotifyPropertyChanged;
-            if (followed != null)
-            {
-               followed.PropertyChanged += onChanged;
-            }
-         };
-         source.DataSourceChanged += follow;
-         follow(source, EventArgs.Empty);
-      }
-
-      private void PushBindings(Action push)
-      {
-         if (_pushing)
-         {
-            push();
-            return;
-         }
-
-         var bindings = AllBindings(this).Select(binding => (Binding: binding, Mode: binding.DataSourceUpdateMode)).ToList();
-         _pushing = true;
-         try
-         {
-            bindings.ForEach(item => item.Binding.DataSourceUpdateMode = DataSourceUpdateMode.Never);
-            push();
-         }
-         finally
-         {
-            bindings.ForEach(item => item.Binding.DataSourceUpdateMode = item.Mode);
-            _pushing = false;
-         }
-
-         foreach (var control in bindings.Select(item => item.Binding).Where(binding => binding.DataSource == _variableDetailsSource).GroupBy(binding => binding.Control))
-         {
-            var errors = control.Select(binding => SelectedVariableViewModel[binding.BindingMemberInfo.BindingField]).Where(error => !string.IsNullOrEmpty(error));
-            errorProvider1.SetError(control.Key, string.Join(Environment.NewLine, errors));
-            // Mono scales the icon once more after placing it beside the scaled control; a new
-            // padding places it again.
-            var padding = errorProvider1.GetIconPadding(control.Key);
-            errorProvider1.SetIconPadding(control.Key, padding + 1);
-            errorProvider1.SetIconPadding(control.Key, padding);
-         }
-      }
-
-      private static IEnumerable<Binding> AllBindings(Control control) =>
-         control.DataBindings.Cast<Binding>().Concat(control.Controls.Cast<Control>().SelectMany(AllBindings));
 
       protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
       {
@@ -479,12 +413,9 @@ namespace MasterModbus.Presentation.Views
             var textBox = ActiveControl as TextBoxBase;
             if (textBox is null || !textBox.Multiline)
             {
-               // Mono's ContainerControl.Validate is a stub, so the bindings that commit on
-               // validation are written here for the focused field, as its validation would.
-               foreach (Binding binding in ActiveControl?.DataBindings.Cast<Binding>().Where(item => item.DataSourceUpdateMode == DataSourceUpdateMode.OnValidation) ?? Enumerable.Empty<Binding>())
-               {
-                  binding.WriteValue();
-               }
+               Validate(true);
+               // Mono's ContainerControl.Validate does nothing.
+               MonoBindings.WriteFocused(ActiveControl);
 
                return true;
             }

@@ -9,6 +9,7 @@ using Nevron.UI;
 using Nevron.UI.WinForm.Controls;
 using Jalmenex.ExternalInterfaces;
 using Jalmenex.ExternalInterfaces.Properties;
+using MasterModbus.Presentation.Views;
 
 namespace MasterModbus.Presentation.Details.Views
 {
@@ -27,7 +28,6 @@ namespace MasterModbus.Presentation.Details.Views
         private readonly SlaveDevicePresenter _presenter;
         private readonly NToolbar _toolBar;
         private bool _areEthernetItemsVisible;
-        private bool _resettingBindings;
 
         private IContainer components;
         private ErrorProvider errorProvider1;
@@ -92,14 +92,11 @@ namespace MasterModbus.Presentation.Details.Views
             _toolBar.Commands.Clear();
             _toolBar.Commands.AddRange(value.Commands.ToArray());
 
-            // Mono: a value pushed into a control goes straight back into the model, and so to
-            // the device; .NET does not write back while it pushes, so neither does this.
-            var modes = _bindingSource.CurrencyManager.Bindings.Cast<Binding>()
-                .ToDictionary(binding => binding, binding => binding.DataSourceUpdateMode);
-            modes.Keys.ToList().ForEach(binding => binding.DataSourceUpdateMode = DataSourceUpdateMode.Never);
-            _bindingSource.DataSource = value;
-            _bindingSource.ResetBindings(false);
-            modes.ToList().ForEach(mode => mode.Key.DataSourceUpdateMode = mode.Value);
+            MonoBindings.Push(this, errorProvider1, () =>
+            {
+                _bindingSource.DataSource = value;
+                _bindingSource.ResetBindings(false);
+            });
         }
 
         [Bindable(true, BindingDirection.OneWay)]
@@ -209,11 +206,21 @@ namespace MasterModbus.Presentation.Details.Views
             // The error provider reads errors from the same source, so validation errors on the
             // model show beside the bound controls.
             errorProvider1.DataSource = _bindingSource;
-            // Mono: its CurrencyManager does not push the bindings again when the model changes,
-            // and its ErrorProvider never reads the model's errors; .NET does both. Its ErrorProvider
-            // also starts the blink timer on each new error even with NeverBlink, and a rate of 0 throws.
-            _bindingSource.ListChanged += OnModelChanged;
+            // Mono's ErrorProvider starts the blink timer on each new error even with NeverBlink,
+            // and a rate of 0 throws.
             errorProvider1.BlinkRate = 250;
+            // A change in the middle of an interface switch meets the new protocol list with the
+            // old index; the switch's later changes push again.
+            MonoBindings.Follow(this, errorProvider1, _bindingSource, () =>
+            {
+                try
+                {
+                    _bindingSource.ResetBindings(false);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                }
+            });
 
             // The designer layout includes the network rows, but _areEthernetItemsVisible starts
             // false, so the height is cut once here to match; AreEthernetItemsVisible adds or
@@ -229,41 +236,6 @@ namespace MasterModbus.Presentation.Details.Views
             // commands are filled later in SetDeviceViewModel.
             commandsPanel.Controls.Add(_toolBar);
             commandsPanel.SetDoubleBuffered(true);
-        }
-
-        private void OnModelChanged(object sender, ListChangedEventArgs e)
-        {
-            if (e.ListChangedType == ListChangedType.ItemChanged)
-            {
-                // Once: pushing the values back raises further changes. A notice in the middle of an
-                // interface switch meets the new protocol list with the old index; the switch's
-                // later notices push again.
-                if (!_resettingBindings)
-                {
-                    _resettingBindings = true;
-                    try
-                    {
-                        _bindingSource.ResetBindings(false);
-                    }
-                    catch (ArgumentOutOfRangeException)
-                    {
-                    }
-                    finally
-                    {
-                        _resettingBindings = false;
-                    }
-                }
-
-                return;
-            }
-
-            // A snapshot: Mono's ErrorProvider adds its icon windows to the panel.
-            foreach (var control in panel1.Controls.Cast<Control>().Where(control => control.DataBindings.Count > 0).ToList())
-            {
-                errorProvider1.SetError(control, string.Join(Environment.NewLine, control.DataBindings.Cast<Binding>()
-                    .Select(binding => DeviceViewModel?[binding.BindingMemberInfo.BindingField])
-                    .Where(error => !string.IsNullOrEmpty(error))));
-            }
         }
 
         private void OnStatusVariableClick(object sender, EventArgs e)
@@ -298,12 +270,8 @@ namespace MasterModbus.Presentation.Details.Views
 
             Validate(true);
 
-            // Mono: its ContainerControl.Validate does nothing, so the box's value is written here.
-            if (ActiveControl != null)
-            {
-                foreach (Binding binding in ActiveControl.DataBindings)
-                    binding.WriteValue();
-            }
+            // Mono's ContainerControl.Validate does nothing.
+            MonoBindings.WriteFocused(ActiveControl);
 
             // Returning true marks the key as handled, so Enter goes no further up the form.
             return true;
