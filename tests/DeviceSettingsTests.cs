@@ -232,7 +232,7 @@ namespace MasterModbus.Tests
             var view = Show(host, "Boiler");
 
             Commit(Box(view, "nTextBox5"), "5");
-            Assert.Equal(string.Format(Texts.DeviceHasInvalidParameters, "Boiler"), node.Container.ValidateData()?.ErrorMessage);
+            Assert.Equal("Cannot save configuration, device Boiler has invalid parameters.", node.Container.ValidateData()?.ErrorMessage);
 
             Commit(Box(view, "nTextBox5"), "50");
             Assert.Same(ValidationResult.Success, node.Container.ValidateData());

@@ -298,7 +298,7 @@ namespace MasterModbus.Tests
             Assert.Null(container.ValidateData());
 
             Enter(view, RegisterBox, "x");
-            Assert.Equal(string.Format(ViewTexts.VariableHasInvalidParameters, "Pump"), container.ValidateData().ErrorMessage);
+            Assert.Equal("Cannot save configuration, variable Pump has invalid parameters.", container.ValidateData().ErrorMessage);
             Assert.Contains("Pump", container.ValidateData().ErrorMessage);
 
             var asked = new List<string>();

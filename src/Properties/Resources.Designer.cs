@@ -142,7 +142,7 @@ namespace MasterModbus.Presentation.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cannot save configuration, one or more devices has invalid parameters..
+        ///   Looks up a localized string similar to Cannot save configuration, device {0} has invalid parameters..
         /// </summary>
         public static string DeviceHasInvalidParameters {
             get {
