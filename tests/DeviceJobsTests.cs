@@ -137,6 +137,12 @@ namespace MasterModbus.Tests
                 host.Click(host.Device("Boiler"), "Save as template...");
                 System.Windows.Forms.Application.DoEvents();
                 Assert.Equal(0, new FileInfo(file).Length);
+                var missing = Path.Combine(file + ".missing", "boiler.template");
+                host.SaveAnswer = missing;
+                host.Click(host.Device("Boiler"), "Save as template...");
+                Assert.Single(host.Logic.Warnings);
+                Assert.False(File.Exists(missing));
+                host.Logic.Warnings.Clear();
 
                 host.SaveAnswer = file;
                 host.Click(host.Device("Boiler"), "Save as template...");

@@ -25,10 +25,10 @@ namespace MasterModbus.Application
         }
 
         /// <summary>
-        /// Throws OperationCanceledException, at once, when no file is chosen; otherwise returns the
-        /// writing of the file.
+        /// Throws OperationCanceledException when no file is chosen; otherwise writes the file and
+        /// throws what the writing throws.
         /// </summary>
-        public Task Export(Guid deviceUniqueId)
+        public void Export(Guid deviceUniqueId)
         {
             var device = _slaveDeviceRepository.LoadByUniqueId(deviceUniqueId) ?? throw new InvalidOperationException();
             var fileName = _openFileDialogPresenter.ShowSaveFileDialog(OwnResources.DeviceTemplateFileFilter,
@@ -40,7 +40,8 @@ namespace MasterModbus.Application
                 .Select(variable => variable.ToData())
                 .ToArray();
 
-            return _saveDeviceTemplateService.SaveToFile(new DeviceTemplateData(device.ToData(), variables), fileName);
+            _saveDeviceTemplateService.SaveToFile(new DeviceTemplateData(device.ToData(), variables), fileName)
+                .GetAwaiter().GetResult();
         }
     }
 }
