@@ -214,6 +214,8 @@ namespace MasterModbus.Tests
             host.Click(host.RootNode, "Sort by", "Device name");
             Assert.Equal(new[] { "Boiler", "Device 2", "Meter" }, Names(host));
 
+            // Sorting again keeps the order saved by the first sort.
+            host.Click(host.RootNode, "Sort by", "Device name");
             host.Click(host.RootNode, "Sort by", "By default");
             Assert.Equal(new[] { "Boiler", "Meter", "Device 2" }, Names(host));
         }

@@ -50,6 +50,20 @@ namespace MasterModbus.Tests
         }
 
         [Fact]
+        public void TheStoredInterfaceIsSelectedWhenItsNameBeginsAnotherOneAndAnEditKeepsIt()
+        {
+            var description = Path.GetTempFileName();
+            File.WriteAllText(description, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceDescription.json"))
+                .Replace("[", "[ { \"Name\": \"RS485_10\", \"DisplayName\": \"RS-485 (10)\", \"InterfaceType\": 0, \"MaxDeviceCount\": 2 },"));
+            using var host = new PluginHost(deviceDescriptionPath: description);
+            var view = Show(host, "Boiler");
+
+            Commit(Box(view, "nTextBox4"), "3");
+            Assert.Equal(("RS-485 (1)", "RS485_1", 3), (Combo(view, "nComboBox1").Text, Stored(host, "Boiler").InterfaceName, Stored(host, "Boiler").Address));
+            File.Delete(description);
+        }
+
+        [Fact]
         public void EachSettingRefusesValuesOutsideItsRuleAndStoresItsLimits()
         {
             using var host = new PluginHost();

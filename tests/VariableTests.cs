@@ -116,6 +116,12 @@ namespace MasterModbus.Tests
             Select(view, 0);
             Select(view, 1);
             Assert.Equal("12", Field(view, RegisterBox).Text);
+
+            // With a function its type does not offer, an edit is still stored and the function is marked.
+            host.Logic.Publish(new ModbusFunctionChangedEvent(ModbusFunction.WriteCoil, LogicVariables(host)[1].UniqueId, DeviceId(host)));
+            Enter(view, RegisterBox, "14");
+            Assert.Equal(ViewTexts.ModbusFunctionNotDefined, Shown(view, FunctionBox));
+            Assert.Contains(Logic(host), item => item.StartsWith("Temperature HoldingRegister r14 "));
         }
 
         [Fact]

@@ -48,16 +48,17 @@ namespace MasterModbus.Presentation.Adapters
 		}
 
 		/// <summary>
-		/// Keeps the current order in the saved state, then rebuilds the children ordered by node
-		/// text. Suspend and Resume wrap the Clear and AddRange so the tree is not redrawn for each
-		/// change.
+		/// Keeps the current order in the saved state unless an earlier sort saved one, then rebuilds
+		/// the children ordered by node text. Suspend and Resume wrap the Clear and AddRange so the
+		/// tree is not redrawn for each change.
 		/// </summary>
 		internal void SortTreeNodesByDeviceName()
 		{
 			var treeNodeCollection = GetTreeNode().Nodes;
-			_defaultTreeNodesState = treeNodeCollection.Cast<NTreeNode>().ToList();
+			var currentTreeNodes = treeNodeCollection.Cast<NTreeNode>().ToList();
+			_defaultTreeNodesState ??= currentTreeNodes;
 			treeNodeCollection.Suspend();
-			var sortedTreeNodes = _defaultTreeNodesState.OrderBy(item => item.Text).ToArray();
+			var sortedTreeNodes = currentTreeNodes.OrderBy(item => item.Text).ToArray();
 			treeNodeCollection.Clear();
 			treeNodeCollection.AddRange(sortedTreeNodes);
 			treeNodeCollection.Resume(true);

@@ -735,12 +735,12 @@ namespace MasterModbus.Presentation.Adapters
         /// <summary>
         /// The function is resolved by matching the display text from the filtered list back to its
         /// key in _modbusFunctionValues. Display texts must therefore be unique. An index outside
-        /// the list gives a null text.
+        /// the list gives a null text, which matches no key and yields default(ModbusFunction).
         /// </summary>
         private ModbusFunction ConvertModbusFunctionFromIndex(int index, IEnumerable<string> functionValues)
         {
             var functionValue = functionValues.ElementAtOrDefault(index);
-            return _modbusFunctionValues.First(item => string.Equals(functionValue, item.Value, StringComparison.CurrentCulture)).Key;
+            return _modbusFunctionValues.FirstOrDefault(item => string.Equals(functionValue, item.Value, StringComparison.CurrentCulture)).Key;
         }
 
         private VariableViewModel CreateVariableViewModel(VariableModelData variableData, Guid deviceUniqueId)

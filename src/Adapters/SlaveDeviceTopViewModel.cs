@@ -831,9 +831,9 @@ namespace MasterModbus.Presentation.Adapters
             _protocolSelectedIndex = ProtocolItems.FindIndex(item => item.Contains(currentProtocol));
 
             var currentInterface = deviceData.InterfaceName ?? string.Empty;
-            // The stored interface name is matched by substring against the keys, so a null name
-            // becomes empty and selects the first key. An empty InterfaceItems gives -1.
-            _interfacesSelectedIndex = InterfaceItems.Keys.ToList().FindIndex(item => item.Contains(currentInterface));
+            // The stored interface name is matched exactly against the keys, so a null name
+            // becomes empty and, like an empty InterfaceItems, gives -1.
+            _interfacesSelectedIndex = InterfaceItems.Keys.ToList().FindIndex(item => string.Equals(item, currentInterface, StringComparison.CurrentCulture));
 
             _attemptCount = deviceData.AttemptCount.ToString();
             _responseTimeout = deviceData.ResponseTimeout.ToString();
@@ -916,10 +916,10 @@ namespace MasterModbus.Presentation.Adapters
 
             var deviceData = _slaveDevicesComponent.GetSlaveDeviceDataByGuid(DeviceUniqueId) 
                              ?? throw new InvalidOperationException();
-            // The label needs the display name of the stored interface. A name missing from
-            // InterfaceItems throws, as does a missing device.
-            if (!InterfaceItems.TryGetValue(deviceData.InterfaceName, out var interfaceName))
-                throw new InvalidOperationException();
+            // The label needs the display name of the stored interface. A null name or one missing
+            // from InterfaceItems skips the label update; a missing device throws.
+            if (deviceData.InterfaceName == null || !InterfaceItems.TryGetValue(deviceData.InterfaceName, out var interfaceName))
+                return;
             
             nTreeNode.Text = string.Format(Resources.TreeNodeDeviceName, deviceData.Name, interfaceName,
                 deviceData.Address);
