@@ -8,7 +8,7 @@ using Jalmenex.ExternalInterfaces.Interfaces;
 using ProgramRelayFbd.Messages.Commands.Master;
 using ProgramRelayFbd.Messages.CommandResults;
 using ProgramRelayFbd.Messages.CommandResults.Master;
-using ControlContainer = System.Windows.Forms.Control;
+using System.Windows.Forms;
 
 namespace MasterModbus.Presentation.Adapters
 {
@@ -126,7 +126,7 @@ namespace MasterModbus.Presentation.Adapters
 			// The parent is captured before removal, because Parent is no longer usable
 			// afterwards.
 			NTreeNode parentNode = (NTreeNode)node.Parent;
-			((NTreeNode)node.Parent).Nodes.Remove(node);
+			parentNode.Nodes.Remove(node);
 			(parentNode.Nodes.Cast<NTreeNode>()
 						   .ElementAtOrDefault(Math.Min(node.VisibleIndex, parentNode.Nodes.Count - 1)) ?? parentNode)
 						   .Selected = true;
@@ -135,9 +135,9 @@ namespace MasterModbus.Presentation.Adapters
 			_modelInfo.IsModified = true;
 		}
 
-		public ControlContainer TopControl { get; }
+		public Control TopControl { get; }
 
-		public ControlContainer Content { get; set; }
+		public Control Content { get; set; }
 
 		public void UpdateTreeNodeText()
 		{
