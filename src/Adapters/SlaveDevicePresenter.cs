@@ -168,9 +168,9 @@ namespace MasterModbus.Presentation.Adapters
             // This behaves like SelectStatusVariable, but for the poll variable.
             try
             {
-                var statusVariableName = _slaveDevicesComponent.SelectPollVariable(SlaveDeviceTopViewModel.DeviceUniqueId);
+                var pollVariableName = _slaveDevicesComponent.SelectPollVariable(SlaveDeviceTopViewModel.DeviceUniqueId);
 
-                SlaveDeviceTopViewModel.PollVariableName = statusVariableName ?? MasterModbus.Properties.Resources.NotSelected;
+                SlaveDeviceTopViewModel.PollVariableName = pollVariableName ?? MasterModbus.Properties.Resources.NotSelected;
             }
             catch (OperationCanceledException)
             {
@@ -243,7 +243,7 @@ namespace MasterModbus.Presentation.Adapters
 
             // The index is -1 when the type has no display text or its text is not in TypeValues,
             // which leaves nothing selected.
-            viewModel.TypeSelectedIndex = _typeValues.TryGetValue(type, out var variableType) ? viewModel.TypeValues.IndexOf(variableType) : -1;
+            viewModel.TypeSelectedIndex = _typeValues.TryGetValue(type, out var typeText) ? viewModel.TypeValues.IndexOf(typeText) : -1;
 
             if (errorMessage == null)
             {
@@ -258,7 +258,7 @@ namespace MasterModbus.Presentation.Adapters
         public object ConvertToRegister(object register, VariableViewModel viewModel, SlaveDeviceViewModel deviceViewModel)
         {
             var variableType = ConvertVariableTypeFromIndex(viewModel.TypeSelectedIndex);
-            var command = new ChangeValueCommand(variableType, viewModel.Name, register.ToString(), ConvertRegisterCountFromIndex(Convert.ToInt32(viewModel.RegisterCountSelectedIndex)), viewModel.Bit,
+            var command = new ChangeValueCommand(variableType, viewModel.Name, register.ToString(), ConvertRegisterCountFromIndex(viewModel.RegisterCountSelectedIndex), viewModel.Bit,
                 ConvertModbusFunctionFromIndex(viewModel.FunctionSelectedIndex, viewModel.FunctionValues), viewModel.VariableUniqueId, viewModel.DeviceUniqueId, GetBitTextBoxVisible(variableType));
 
             // The register chain has the same shape as the type chain, but the register validator
@@ -335,7 +335,7 @@ namespace MasterModbus.Presentation.Adapters
         public object ConvertToBit(object bit, VariableViewModel viewModel, SlaveDeviceViewModel deviceViewModel)
         {
             var variableType = ConvertVariableTypeFromIndex(viewModel.TypeSelectedIndex);
-            var command = new ChangeValueCommand(variableType, viewModel.Name, viewModel.Register, ConvertRegisterCountFromIndex(Convert.ToInt32(viewModel.RegisterCountSelectedIndex)), bit.ToString(),
+            var command = new ChangeValueCommand(variableType, viewModel.Name, viewModel.Register, ConvertRegisterCountFromIndex(viewModel.RegisterCountSelectedIndex), bit.ToString(),
                 ConvertModbusFunctionFromIndex(viewModel.FunctionSelectedIndex, viewModel.FunctionValues), viewModel.VariableUniqueId, viewModel.DeviceUniqueId, GetBitTextBoxVisible(variableType));
 
             // The bit validator is unwrapped here for the same reason: the outermost processor
@@ -371,7 +371,7 @@ namespace MasterModbus.Presentation.Adapters
         public object ConvertToFunctionIndex(object listItemIndex, VariableViewModel viewModel, SlaveDeviceViewModel deviceViewModel)
         {
             var variableType = ConvertVariableTypeFromIndex(viewModel.TypeSelectedIndex);
-            var command = new ChangeValueCommand(variableType, viewModel.Name, viewModel.Register, ConvertRegisterCountFromIndex(Convert.ToInt32(viewModel.RegisterCountSelectedIndex)), viewModel.Bit,
+            var command = new ChangeValueCommand(variableType, viewModel.Name, viewModel.Register, ConvertRegisterCountFromIndex(viewModel.RegisterCountSelectedIndex), viewModel.Bit,
                 ConvertModbusFunctionFromIndex(Convert.ToInt32(listItemIndex), viewModel.FunctionValues), viewModel.VariableUniqueId, viewModel.DeviceUniqueId, GetBitTextBoxVisible(variableType));
 
             // The function change is checked inside the AND group, and the outer processor shows
@@ -394,7 +394,7 @@ namespace MasterModbus.Presentation.Adapters
         {
             // The index is -1 when the function is not offered in the current FunctionValues, for
             // example after the type changed.
-            viewModel.FunctionSelectedIndex = _modbusFunctionValues.TryGetValue(function, out var modbusFunction) ? viewModel.FunctionValues.IndexOf(modbusFunction) : -1;
+            viewModel.FunctionSelectedIndex = _modbusFunctionValues.TryGetValue(function, out var functionText) ? viewModel.FunctionValues.IndexOf(functionText) : -1;
             viewModel.PeriodLabelText = GetPeriodLabelTextByFunction(function);
             // Only write functions show the write-on-change option, and the period label switches
             // to its writing wording.
@@ -453,7 +453,7 @@ namespace MasterModbus.Presentation.Adapters
         public object ChangeVariableName(object name, VariableViewModel viewModel, SlaveDeviceViewModel deviceViewModel)
         {
             var variableType = ConvertVariableTypeFromIndex(viewModel.TypeSelectedIndex);
-            var command = new ChangeValueCommand(variableType, name.ToString(), viewModel.Register, ConvertRegisterCountFromIndex(Convert.ToInt32(viewModel.RegisterCountSelectedIndex)), viewModel.Bit,
+            var command = new ChangeValueCommand(variableType, name.ToString(), viewModel.Register, ConvertRegisterCountFromIndex(viewModel.RegisterCountSelectedIndex), viewModel.Bit,
                 ConvertModbusFunctionFromIndex(viewModel.FunctionSelectedIndex, viewModel.FunctionValues), viewModel.VariableUniqueId, viewModel.DeviceUniqueId, GetBitTextBoxVisible(variableType));
 
             // The name is validated separately from the address group. A name error therefore does
@@ -748,10 +748,10 @@ namespace MasterModbus.Presentation.Adapters
             var variableTypeValues = _typeValues.Values.ToList();
             // A type missing from the mapping becomes an empty string, which FindIndex does not
             // match, so the selected index becomes -1.
-            var variableType = _typeValues.TryGetValue(variableData.Type, out var value) ? value : string.Empty;
+            var selectedType = _typeValues.TryGetValue(variableData.Type, out var typeText) ? typeText : string.Empty;
 
             var modbusFunctionValues = GetModbusFunctionsByVariableType(variableData.Type).ToList();
-            var selectedFunction = _modbusFunctionValues.TryGetValue(variableData.Function, out var modbusFunction) ? modbusFunction : string.Empty;
+            var selectedFunction = _modbusFunctionValues.TryGetValue(variableData.Function, out var functionText) ? functionText : string.Empty;
 
             // Guid.Empty means no command variable is linked, so the not-selected text is shown
             // without a lookup.
@@ -760,7 +760,7 @@ namespace MasterModbus.Presentation.Adapters
             var viewModel = new VariableViewModel(variableData.UniqueId, deviceUniqueId)
             {
                 TypeValues = variableTypeValues,
-                TypeSelectedIndex = variableTypeValues.FindIndex(item => string.Equals(variableType, item, StringComparison.CurrentCulture)),
+                TypeSelectedIndex = variableTypeValues.FindIndex(item => string.Equals(selectedType, item, StringComparison.CurrentCulture)),
                 FunctionValues = modbusFunctionValues,
                 FunctionSelectedIndex = modbusFunctionValues.FindIndex(item => string.Equals(selectedFunction, item, StringComparison.CurrentCulture)),
                 Register = variableData.Register.ToString(),

@@ -62,8 +62,8 @@ namespace MasterModbus.Presentation.Adapters
             VariableViewModelOfTable viewModel =
                 GetViewModelByVariableUId(ev.VariableUniqueId) ?? throw new InvalidOperationException();
             viewModel.VariableType =
-                _typeValues.TryGetValue(ev.VariableType, out var variableType)
-                    ? variableType
+                _typeValues.TryGetValue(ev.VariableType, out var typeText)
+                    ? typeText
                     : null;
             // A type change can make the bit column appear or disappear, so the bit text is
             // recomputed from the new type.
@@ -86,11 +86,11 @@ namespace MasterModbus.Presentation.Adapters
             // Assumes a device is selected; the null-forgiving operator hides a null that would
             // throw here. The panel's copy of the name is refreshed only when the renamed variable
             // is the selected one.
-            VariableViewModel selectedVariableRow = _slaveDevicePresenter.SelectedDeviceViewModel!.SelectedVariable;
+            VariableViewModel selectedVariable = _slaveDevicePresenter.SelectedDeviceViewModel!.SelectedVariable;
 
-            if (selectedVariableRow.VariableUniqueId == ev.VariableUniqueId)
+            if (selectedVariable.VariableUniqueId == ev.VariableUniqueId)
             {
-                selectedVariableRow.Name = ev.Name;
+                selectedVariable.Name = ev.Name;
             }
         }
 
