@@ -8,9 +8,9 @@ namespace MasterModbus.Presentation.Adapters
 		public Guid VariableUniqueId { get; }
 		public bool IsError { get; set; }
 
-		public ListItemViewModel(Guid variableuniqueId)
+		public ListItemViewModel(Guid variableUniqueId)
 		{
-			VariableUniqueId = variableuniqueId;
+			VariableUniqueId = variableUniqueId;
 		}
 	}
 }

@@ -25,12 +25,12 @@ internal sealed class SlaveDeviceNodeContainer : INodeContainer, IActivatedView
     public SlaveDeviceNodeContainer(
         Guid deviceUniqueId,
         TreeNodeCollection treeNodeRepository,
-        ISlaveDevicesComponent slaveDevicesService,
+        ISlaveDevicesComponent slaveDevicesComponent,
         SlaveDevicePresenter slaveDevicePresenter)
     {
         DeviceUniqueId = deviceUniqueId;
         _treeNodeRepository = treeNodeRepository;
-        _slaveDevicesComponent = slaveDevicesService;
+        _slaveDevicesComponent = slaveDevicesComponent;
         _slaveDevicePresenter = slaveDevicePresenter;
     }
 

@@ -251,9 +251,9 @@ namespace MasterModbus.Presentation.Adapters
         /// Unknown write function values throw; ToWriteFunction instead falls back to None.
         /// </summary>
         internal static MasterModbus.Domain.ModbusFunction FromWriteFunction(
-            Rs485WriteFunction readFunction)
+            Rs485WriteFunction writeFunction)
         {
-            return readFunction switch
+            return writeFunction switch
             {
                 Rs485WriteFunction.None =>
                     MasterModbus.Domain.ModbusFunction.None,
@@ -266,7 +266,7 @@ namespace MasterModbus.Presentation.Adapters
                 Rs485WriteFunction.WriteMultipleHoldingRegisters =>
                     MasterModbus.Domain.ModbusFunction.WriteMultipleHoldingRegisters,
                 _ => 
-                    throw new ArgumentOutOfRangeException(nameof(readFunction), readFunction, null)
+                    throw new ArgumentOutOfRangeException(nameof(writeFunction), writeFunction, null)
             };
         }
         
@@ -275,9 +275,9 @@ namespace MasterModbus.Presentation.Adapters
         /// feeds either the read slot or the write slot, never both.
         /// </summary>
         internal static Rs485WriteFunction ToWriteFunction(
-            MasterModbus.Domain.ModbusFunction readFunction)
+            MasterModbus.Domain.ModbusFunction writeFunction)
         {
-            return readFunction switch
+            return writeFunction switch
             {
                 MasterModbus.Domain.ModbusFunction.WriteCoil =>
                     Rs485WriteFunction.WriteCoil,

@@ -14,26 +14,26 @@ namespace MasterModbus.Presentation.Details
         public SlaveDeviceViewModelFactory(
             ISlaveDevicesComponent slaveDevicesComponent,
             TreeNodeCollection treeNodeRepository,
-            IGetInterfaceService getInterface)
+            IGetInterfaceService getInterfaceService)
         {
             _slaveDevicesComponent = slaveDevicesComponent;
             _treeNodeRepository = treeNodeRepository;
-            _getInterfaceService = getInterface;
+            _getInterfaceService = getInterfaceService;
         }
 
         public SlaveDeviceTopViewModel ByDeviceUniqueId(Guid deviceUniqueId)
         {
             // The list is materialized once so both projections below come from the same snapshot
             // of interfaces, with matching order.
-            var interfaceTypes = _getInterfaceService.GetAllInterfaces().ToList();
+            var interfaces = _getInterfaceService.GetAllInterfaces().ToList();
             // Every interface is offered, busy ones too, unlike the add command, so a device can
             // show the interface it already uses.
             return new SlaveDeviceTopViewModel(
                 deviceUniqueId,
                 _slaveDevicesComponent,
                 _treeNodeRepository,
-                interfaceTypes.Select(item => (item.Name, item.DisplayName)),
-                interfaceTypes.Select(item => (item.Name, item.InterfaceType))
+                interfaces.Select(item => (item.Name, item.DisplayName)),
+                interfaces.Select(item => (item.Name, item.InterfaceType))
             );
         }
     }
