@@ -10,7 +10,7 @@ namespace MasterModbus.Presentation.Details
             System.EventHandler textChangedHandler = (sender, e) => OnTextChanged(System.EventArgs.Empty);
             // Unhooking on dispose keeps the editor from holding a reference to this combo box
             // after it is gone.
-            editor.Disposed += (e, i) => editor.TextChanged -= textChangedHandler;
+            editor.Disposed += (sender, e) => editor.TextChanged -= textChangedHandler;
             editor.TextChanged += textChangedHandler;
             return editor;
         }

@@ -189,7 +189,7 @@ namespace MasterModbus.Presentation.Details
         //----------------------------------------------
         private static System.Collections.Generic.IEnumerable<NCommand> GetSortCommands(MasterModbusNodeContainer rootNodeContainer)
         {
-            var command = new NCommand()
+            var sortByDeviceNameCommand = new NCommand()
             {
                 Properties =
                 {
@@ -197,10 +197,10 @@ namespace MasterModbus.Presentation.Details
                     MenuOptions = { ColumnOnLeft = false, ImageSpace = false }
                 }
             };
-            command.Click += (object sender, CommandEventArgs args) => { rootNodeContainer.SortTreeNodesByDeviceName(); };
-            yield return command;
+            sortByDeviceNameCommand.Click += (object sender, CommandEventArgs args) => { rootNodeContainer.SortTreeNodesByDeviceName(); };
+            yield return sortByDeviceNameCommand;
 
-            var command1 = new NCommand()
+            var sortByDefaultCommand = new NCommand()
             {
                 Properties =
                 {
@@ -208,8 +208,8 @@ namespace MasterModbus.Presentation.Details
                     MenuOptions = { ColumnOnLeft = false, ImageSpace = false }
                 }
             };
-            command1.Click += (object sender, CommandEventArgs args) => { rootNodeContainer.SortTreeNodesByDefault(); };
-            yield return command1;
+            sortByDefaultCommand.Click += (object sender, CommandEventArgs args) => { rootNodeContainer.SortTreeNodesByDefault(); };
+            yield return sortByDefaultCommand;
         }
     }
 }

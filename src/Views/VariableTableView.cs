@@ -89,13 +89,13 @@ namespace MasterModbus.Presentation.Views
          nTextBox8.DataBindings.Add(binding);
 
          binding = new Binding("SelectedIndex", _variableDetailsSource, "TypeSelectedIndex", false, DataSourceUpdateMode.OnPropertyChanged);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
         {
            args.Value = presenter.ConvertVariableTypeToIndex(args.Value, GetCurrentViewModel(), DeviceViewModel);
         };
          nComboBox4.DataBindings.Add(binding);
          binding = new Binding("Text", _variableDetailsSource, "Register", false, DataSourceUpdateMode.OnValidation);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
          {
             args.Value = presenter.ConvertToRegister(args.Value, GetCurrentViewModel(), DeviceViewModel);
          };
@@ -103,13 +103,13 @@ namespace MasterModbus.Presentation.Views
          label9.DataBindings.Add("Text", _variableDetailsSource, "BitLabelText", false, DataSourceUpdateMode.OnPropertyChanged);
          label9.DataBindings.Add("Visible", _variableDetailsSource, "BitLabelVisible", false, DataSourceUpdateMode.OnPropertyChanged);
          binding = new Binding("SelectedIndex", _variableDetailsSource, "FunctionSelectedIndex", false, DataSourceUpdateMode.OnPropertyChanged);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
          {
             args.Value = presenter.ConvertToFunctionIndex(args.Value, GetCurrentViewModel(), DeviceViewModel);
          };
          nComboBox3.DataBindings.Add(binding);
          binding = new Binding("Text", _variableDetailsSource, "Bit", false, DataSourceUpdateMode.OnValidation);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
         {
            args.Value = presenter.ConvertToBit(args.Value, GetCurrentViewModel(), DeviceViewModel);
         };
@@ -123,7 +123,7 @@ namespace MasterModbus.Presentation.Views
          binding = new Binding("SelectedIndex", _variableDetailsSource, "RegisterCountSelectedIndex", false, DataSourceUpdateMode.OnPropertyChanged);
          // Unlike the other Parse handlers, the presenter result is not assigned to args.Value, so
          // the selected index is written back unchanged.
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
          {
             presenter.ConvertToRegisterCount(args.Value, GetCurrentViewModel(), DeviceViewModel);
          };
@@ -131,21 +131,21 @@ namespace MasterModbus.Presentation.Views
          nComboBox1.DataBindings.Add("Visible", _variableDetailsSource, "RegisterCountTextBoxVisible", false, DataSourceUpdateMode.OnPropertyChanged);
          label11.DataBindings.Add("Text", _variableDetailsSource, "PeriodLabelText", false, DataSourceUpdateMode.OnPropertyChanged);
          binding = new Binding("Text", _variableDetailsSource, "Period", false, DataSourceUpdateMode.OnValidation);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
         {
            args.Value = presenter.ChangePeriod(args.Value, GetCurrentViewModel());
         };
          nComboBox2.DataBindings.Add(binding);
          nTextBox9.DataBindings.Add("Text", _variableDetailsSource, "VariableNameAsCommand", false, DataSourceUpdateMode.OnPropertyChanged);
          binding = new Binding("Text", _variableDetailsSource, "Comment", false, DataSourceUpdateMode.OnValidation);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
          {
             args.Value = presenter.ChangeComment(args.Value, GetCurrentViewModel());
 
          };
          nTextBox10.DataBindings.Add(binding);
          binding = new Binding("Checked", _variableDetailsSource, "ByChanging", false, DataSourceUpdateMode.OnPropertyChanged);
-         binding.Parse += (e, args) =>
+         binding.Parse += (_, args) =>
          {
             args.Value = presenter.ChangeByChanging(args.Value, GetCurrentViewModel());
          };
@@ -453,16 +453,16 @@ namespace MasterModbus.Presentation.Views
 
       private void OnIntersectedVariablesFormat(object? sender, ConvertEventArgs e)
       {
-         if ((e.Value as List<VariableViewModelOfTable>) is null)
+         if (e.Value is not List<VariableViewModelOfTable> intersectedVariables)
          {
             throw new InvalidOperationException();
          }
 
-         var viewModelDictionary = ((List<VariableViewModelOfTable>)e.Value).Select(item => item.VariableUId).ToHashSet();
+         var intersectedVariableIds = intersectedVariables.Select(item => item.VariableUId).ToHashSet();
 
          // Rows without a bound view model map to Guid.Empty, which matches an overlapping
          // variable only if one really has that id.
-         e.Value = nDataGridView1.Rows.Cast<DataGridViewRow>().Where(item => viewModelDictionary.Contains(AsViewModel(item)?.VariableUId ?? Guid.Empty)).ToList();
+         e.Value = nDataGridView1.Rows.Cast<DataGridViewRow>().Where(item => intersectedVariableIds.Contains(AsViewModel(item)?.VariableUId ?? Guid.Empty)).ToList();
       }
    }
 }
