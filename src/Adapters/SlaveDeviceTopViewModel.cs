@@ -130,7 +130,7 @@ namespace MasterModbus.Presentation.Adapters
         private bool _isElderRegisterForward;
         
         /// <summary>
-        /// Признак перестановки байт в регистрах（Регистры　старшим　байтом　вперед）
+        /// Признак перестановки байт в регистрах (Регистры старшим байтом вперед)
         /// </summary>
         private bool _isElderByteForward;
 
@@ -175,7 +175,7 @@ namespace MasterModbus.Presentation.Adapters
         }
 
         /// <summary>
-        /// Признак перестановки байт в регистрах（Регистры　старшим　байтом　вперед）
+        /// Признак перестановки байт в регистрах (Регистры старшим байтом вперед)
         /// </summary>
         public bool IsElderByteForward
         {
@@ -677,11 +677,10 @@ namespace MasterModbus.Presentation.Adapters
                 // The indexer throws KeyNotFoundException when the selected key has no type entry.
                 // This includes an out-of-range index, which yields a default pair whose key is
                 // null.
-                var currentInterfaceType = InterfaceTypeItems[selectedInterface.Key];
                 // This must run before SetInterfaceName because it swaps the protocol list, resets
                 // the protocol to the first entry and toggles Ethernet visibility for the new
                 // type.
-                CurrentInterfaceType = currentInterfaceType;
+                CurrentInterfaceType = InterfaceTypeItems[selectedInterface.Key];
 
                 CatchExceptions(() =>
                     {
